@@ -1,0 +1,405 @@
+using System.Text;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// One entry of the level list: the number orders the levels and the name is the rest of the line.
+/// </summary>
+public class MapData
+{
+    public string name;
+    public int number;
+}
+
+public class BoostBannerData
+{
+    public string textureUrl { get; set; }
+    public string bannerUrl { get; set; }
+}
+
+/// <summary>
+/// Loads the level list from "Data/level", and each stage's map and lines from
+/// "Data/Map/&lt;level&gt;" and "Data/Line/&lt;level&gt;" resources.
+/// </summary>
+public class DataManager
+{
+    private BoostBannerData m_BoostBanner = new BoostBannerData();
+
+    private bool m_IsInit;
+    private float m_fTimer;
+
+    private int m_WidthCount;
+    private int m_HeightCount;
+
+    private List<MapData> m_LevelNames = new List<MapData>();
+    private List<List<string>> m_CurrStageLines = new List<List<string>>();
+    private List<string[]> m_Map = new List<string[]>();
+
+    public bool isInit { get { return m_IsInit; } }
+
+    public BoostBannerData boostBanner { get { return m_BoostBanner; } }
+
+    public List<string> levelNames
+    {
+        get
+        {
+            // Sorts on every read and returns a new list each time, so a loop that reads this
+            // property per iteration sorts and copies the list on each pass.
+            m_LevelNames.Sort((MapData a, MapData b)=> {
+                return (a.number < b.number) ? -1 : 1;
+            });
+
+            List<string> list = new List<string>();
+            int listCount = m_LevelNames.Count;
+            for (int i = 0; listCount > i; i++)
+            {
+                list.Add(m_LevelNames[i].name);
+            }
+            return list;
+        }
+    }
+
+    public List<string[]> Lines {
+        get
+        {
+            // Returns arrays copied from the stored lists, so changes made by callers do not reach
+            // the stored stage data.
+            List<string[]> list = new List<string[]>();
+            int listCount = m_CurrStageLines.Count;
+            for (int i = 0; listCount > i; i++)
+            {
+                list.Add(m_CurrStageLines[i].ToArray());
+            }
+            return list;
+        }
+    }
+
+    public List<string> map {
+        get
+        {
+            // Flattens the grid row by row: two rows of three cells give six entries, with row 0
+            // first.
+            List<string> list = new List<string>();
+            int lineCount = m_Map.Count;
+            for (int i = 0; lineCount > i; i++)
+            {
+                string[] line = m_Map[i];
+                for (int j = 0; line.Length > j; j++)
+                {
+                    list.Add(line[j]);
+                }
+            }
+            return list;
+        }
+    }
+
+    public float timer { get { return m_fTimer; } }
+
+    public int widthCount { get { return m_WidthCount; } }
+    public int heightCount { get { return m_HeightCount; } }
+
+    /// <summary>
+    /// isInit becomes true only if loading does not throw. A missing resource leaves textAsset
+    /// null, so reading text throws and the exception is passed on.
+    /// </summary>
+    public void Initialized()
+    {
+        try
+        {
+            TextAsset textAsset = Resources.Load<TextAsset>("Data/level");
+            LoadLevelData(textAsset.text.Trim());
+            m_IsInit = true;
+        }
+        catch (System.Exception e)
+        {
+            throw e;
+        }
+    }
+
+    public void ReLoadLevelData()
+    {
+        try
+        {
+            TextAsset textAsset = Resources.Load<TextAsset>("Data/level");
+            LoadLevelData(textAsset.text.Trim());
+        }
+        catch (System.Exception e)
+        {
+            throw e;
+        }
+    }
+
+    private void LoadLevelData(string text)
+    {
+        try
+        {
+            if (!string.IsNullOrEmpty(text))
+            {
+                using (System.IO.StringReader reader = new System.IO.StringReader(text))
+                {
+                    m_LevelNames.Clear();
+
+                    // Reading stops at the first empty line, so any lines after a blank line are
+                    // never read.
+                    string buffer = reader.ReadLine();
+                    while (!string.IsNullOrEmpty(buffer))
+                    {
+                        // Line format is "<number> <name words>": "2 1 LINE STAGE" gives number 2
+                        // and name "1 LINE STAGE". Single-token lines are skipped, and a
+                        // non-numeric first token makes int.Parse throw.
+                        string[] array = buffer.Trim().Split(' ');
+                        if (1 < array.Length)
+                        {
+                            StringBuilder builder = new StringBuilder();
+                            for (int j = 1; array.Length > j; j++)
+                            {
+                                builder.Append(array[j]);
+                                if(array.Length - 1 > j)
+                                {
+                                    builder.Append(' ');
+                                }
+                            }
+                            m_LevelNames.Add(new MapData() { number = int.Parse(array[0]), name = builder.ToString() });
+                        }
+                        buffer = reader.ReadLine();
+                    }
+
+                    m_LevelNames.Sort((MapData a, MapData b) =>
+                    {
+                        return (a.number < b.number) ? -1 : 1;
+                    });
+                }
+            }
+        }
+        catch (System.Exception e)
+        {
+            throw e;
+        }
+    }
+
+    public void SaveLevelData()
+    {
+    }
+
+    public void AddLevel(string level)
+    {
+    }
+
+    public void RemoveLevel(string level)
+    {
+    }
+
+    public void AddStage(string level)
+    {
+    }
+
+    public void RemoveStage(string level, List<DevelopSelectStageBtn> list)
+    {
+    }
+
+    /// <summary>
+    /// Counts every asset in the level's map folder. An empty level name gives 0.
+    /// </summary>
+    public int GetStageCount(string level)
+    {
+        try
+        {
+            if (!string.IsNullOrEmpty(level))
+            {
+                Object[] array = Resources.LoadAll(string.Format("Data/Map/{0}", level));
+                if (null != array)
+                {
+                    return array.Length;
+                }
+            }
+        }
+        catch (System.Exception e)
+        {
+            throw e;
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// Reset first, so a stage with no Timer line ends up with a timer of 0. Width is the token
+    /// count of the first line; a "Timer &lt;seconds&gt;" line sets the timer and does not add to
+    /// the height.
+    /// </summary>
+    private void GetMapSize(string text)
+    {
+        try
+        {
+            m_WidthCount = 0;
+            m_HeightCount = 0;
+            m_fTimer = 0f;
+            
+            if (!string.IsNullOrEmpty(text))
+            {
+                using (System.IO.StringReader reader = new System.IO.StringReader(text))
+                {
+                    string buffer = reader.ReadLine();
+                    string[] array = buffer.Split(' ');
+                    if (null != array)
+                    {
+                        m_WidthCount = array.Length;
+                    }
+
+                    m_Map.Clear(); 
+                    // Rows stop at the first empty line, just like the level list.
+                    while (!string.IsNullOrEmpty(buffer))
+                    {
+                        string[] mArray = buffer.Trim().Split(' ');
+                        if (0 < mArray.Length)
+                        {
+                            if (mArray[0].Contains("Timer"))
+                            {
+                                if (1 < mArray.Length)
+                                {
+                                    float timer = 0f;
+                                    if (float.TryParse(mArray[1], out timer))
+                                    {
+                                        m_fTimer = timer;
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                m_Map.Add(mArray);
+                                m_HeightCount++;
+                            }
+                        }
+
+                        buffer = reader.ReadLine();
+                    }
+                }
+            }
+        }
+        catch(System.Exception e)
+        {
+            m_WidthCount = 0;
+            m_HeightCount = 0;
+            throw e;
+        }
+    }
+
+    /// <summary>
+    /// Each line becomes its list of space-separated tokens. Empty text gives an empty list.
+    /// </summary>
+    private List<List<string>> LoadStageData(string text)
+    {
+        try
+        {
+            if (!string.IsNullOrEmpty(text))
+            {
+                using (System.IO.StringReader reader = new System.IO.StringReader(text))
+                {
+                    List<List<string>> list = new List<List<string>>();
+                    string buffer = reader.ReadLine();
+                    while (!string.IsNullOrEmpty(buffer))
+                    {
+                        string[] array = buffer.Trim().Split(' ');
+                        List<string> tempList = new List<string>();
+                        for (int i = 0; array.Length > i; i++)
+                        {
+                            tempList.Add(array[i]);
+                        }
+                        list.Add(tempList);
+                        buffer = reader.ReadLine();              
+                    }
+
+                    return list;
+                }
+            }
+        }
+        catch (System.Exception e)
+        {
+            throw e;
+        }
+        return new List<List<string>>();
+    }
+
+    public void LoadStage(string level, int index)
+    {
+        try
+        {
+            if (!string.IsNullOrEmpty(level) && 0 <= index)
+            {
+                // Stage files are numbered from 1: index 0 loads stage_1.
+                TextAsset textAsset = Resources.Load<TextAsset>(string.Format("Data/Map/{0}/stage_{1}", level, index + 1));
+                GetMapSize(textAsset.text.Trim());
+
+                TextAsset lineTextAsset = Resources.Load<TextAsset>(string.Format("Data/Line/{0}/stage_{1}", level, index + 1));
+                m_CurrStageLines = LoadStageData(lineTextAsset.text.Trim());
+            }
+        }
+        catch (System.Exception e)
+        {
+            throw e;
+        }
+    }
+
+    /// <summary>
+    /// An index past the end gives an empty list; a negative index throws.
+    /// </summary>
+    public List<string> GetLine(int index)
+    {
+        if (m_CurrStageLines.Count > index)
+        {
+            return m_CurrStageLines[index];
+        }
+        return new List<string>();
+    }
+
+    public void ChangeLineData(List<List<TileBase>> list)
+    {
+    }
+
+    private void SaveStage(string linePath, string mapPath, float timer)
+    {
+    }
+
+    public void SaveStage(string level, int index, float timer)
+    {
+    }
+
+    public void SetGrid(string level, int index, int w, int h, float timer)
+    {
+    }
+
+    /// <summary>
+    /// Coroutine. The callback runs only when the response splits into exactly two parts, so a
+    /// trailing newline gives three parts and no callback.
+    /// </summary>
+    public IEnumerator LoadBoostBannerData(string url, System.Action<BoostBannerData> Event)
+    {
+        if (!string.IsNullOrEmpty(url))
+        {
+            using (WWW www = new WWW(url))
+            {
+                while (!www.isDone)
+                {
+                    yield return null;
+                }
+
+                if (!string.IsNullOrEmpty(www.text))
+                {
+                    string[] array = www.text.Split('\n');
+                    if (null != array)
+                    {
+                        if (array.Length.Equals(2))
+                        {
+                            m_BoostBanner.textureUrl = array[0];
+                            m_BoostBanner.bannerUrl = array[1];
+
+                            if (null != Event)
+                            {
+                                Event(m_BoostBanner);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+}
