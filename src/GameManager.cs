@@ -17,6 +17,8 @@ public class GameManager : MonoBehaviour {
     [SerializeField] private MapManager m_MapMgr;
     // Unity Ads
     [SerializeField] private AdsManager m_AdsMgr;
+    // Boost banner data: the texture URL and the link URL, one a line.
+    [SerializeField] private string m_BoostBannerUrl = string.Empty;
 
     private float m_fCheckTime;
     private int m_nClearCount;
@@ -146,6 +148,11 @@ public class GameManager : MonoBehaviour {
         }
 
         MainView();
+
+        if (!string.IsNullOrEmpty(m_BoostBannerUrl) && m_UIController)
+        {
+            StartCoroutine(m_DataMgr.LoadBoostBannerData(m_BoostBannerUrl, m_UIController.SetBoostBanner));
+        }
 
         m_bStageClearCheck = false;
     }
