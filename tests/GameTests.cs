@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -11,26 +9,7 @@ public class GameTests
 {
     private const string EASY1 = "0 3 6|1 2 5 4|7 8";
 
-    /// <summary>Touches each line's tiles in order ("0 3 6|7 8"), lifting the finger after each line.</summary>
-    private static string[] Draw(string lines)
-    {
-        List<string> commands = new List<string>();
-        foreach (string line in lines.Split('|'))
-        {
-            foreach (string tile in line.Split(' '))
-            {
-                commands.Add("touch " + tile);
-            }
-            commands.Add("release");
-        }
-        return commands.ToArray();
-    }
 
-    /// <summary>What show prints after a tile's name: "line 1 #2F9BFFFF count 0 ...", or "" when empty.</summary>
-    private static string Tile(TestScene scene, string name)
-    {
-        return Regex.Match(scene.Show(), @"(?m)^  " + name + @"( line.*?)?( played.*)?$").Groups[1].Value.Trim();
-    }
 
     private static void Restart(params (string key, int value)[] prefs)
     {
@@ -82,25 +61,25 @@ public class GameTests
         {
             scene.Run("click EASY", "click 1");
             Assert.Contains("StageTitle \"EASY-1\"", scene.Show());
-            Assert.Equal("line 0 #F64851FF count 2", Tile(scene, "0"));
+            Assert.Equal("line 0 #F64851FF count 2", scene.Tile("0"));
 
             scene.Run("touch 0", "touch 3", "touch 6");
-            Assert.Equal("line 0 #F64851FF arrow Down", Tile(scene, "3"));
-            Assert.Equal("line 0 #F64851FF count 0", Tile(scene, "6"));
+            Assert.Equal("line 0 #F64851FF arrow Down", scene.Tile("3"));
+            Assert.Equal("line 0 #F64851FF count 0", scene.Tile("6"));
 
             scene.Run("touch 3");
-            Assert.Equal("line 0 #F64851FF count 1", Tile(scene, "3"));
-            Assert.Equal(string.Empty, Tile(scene, "6"));
+            Assert.Equal("line 0 #F64851FF count 1", scene.Tile("3"));
+            Assert.Equal(string.Empty, scene.Tile("6"));
 
             scene.Run("release", "touch 1", "touch 2", "touch 5", "release", "touch 2");
-            Assert.Equal(string.Empty, Tile(scene, "5"));
-            Assert.Equal("line 1 #2F9BFFFF count 2", Tile(scene, "2"));
+            Assert.Equal(string.Empty, scene.Tile("5"));
+            Assert.Equal("line 1 #2F9BFFFF count 2", scene.Tile("2"));
 
             scene.Run("release", "click RESET");
-            Assert.Equal("line 0 #F64851FF count 2", Tile(scene, "0"));
-            Assert.Equal("line 1 #2F9BFFFF count 3", Tile(scene, "1"));
-            Assert.Equal(string.Empty, Tile(scene, "2"));
-            Assert.Equal(string.Empty, Tile(scene, "3"));
+            Assert.Equal("line 0 #F64851FF count 2", scene.Tile("0"));
+            Assert.Equal("line 1 #2F9BFFFF count 3", scene.Tile("1"));
+            Assert.Equal(string.Empty, scene.Tile("2"));
+            Assert.Equal(string.Empty, scene.Tile("3"));
         }
     }
 
@@ -110,7 +89,7 @@ public class GameTests
         using (TestScene scene = new TestScene())
         {
             scene.Run("click EASY", "click 1");
-            scene.Run(Draw(EASY1));
+            scene.Run(TestScene.Draw(EASY1));
             Assert.Contains("StageClearPanel", scene.Show());
             Assert.Equal(1, PlayerPrefs.GetInt("EASY_StageClearCount", 0));
             Assert.DoesNotContain("NEXT STAGE", scene.Show());
@@ -155,7 +134,7 @@ public class GameTests
             {
                 Assert.DoesNotContain("Vungle ad shown", printed);
                 scene.Run("click EASY", "click 1");
-                scene.Run(Draw(EASY1));
+                scene.Run(TestScene.Draw(EASY1));
                 printed = scene.Run("wait 2", "click GO TO MAIN");
             }
             Assert.Contains("Vungle ad shown: DEFAULT-0000001", printed);
@@ -178,14 +157,14 @@ public class GameTests
 
             scene.Run("touch 0", "touch 1", "wait 11");
             Assert.Contains("Text \"TIME OVER\"", scene.Show());
-            Assert.Equal(string.Empty, Tile(scene, "2"));
+            Assert.Equal(string.Empty, scene.Tile("2"));
             scene.Run("touch 2");
-            Assert.Equal(string.Empty, Tile(scene, "2"));
+            Assert.Equal(string.Empty, scene.Tile("2"));
 
             scene.Run("release", "click RETRY");
             Assert.DoesNotContain("TIME OVER", scene.Show());
             Assert.Contains("StageTimer \"00:30\"", scene.Show());
-            Assert.Equal("line 0 #F64851FF count 4", Tile(scene, "0"));
+            Assert.Equal("line 0 #F64851FF count 4", scene.Tile("0"));
         }
     }
 
@@ -208,11 +187,11 @@ public class GameTests
             Restart(("Use Tip Count", 1));
             scene.Run("click EASY", "click 1", "click USE TIP");
             Assert.Contains("UseTipCount \"0\"", scene.Show());
-            Assert.Equal("line 0 #F64851FF count 0", Tile(scene, "6"));
-            Assert.Equal(string.Empty, Tile(scene, "2"));
+            Assert.Equal("line 0 #F64851FF count 0", scene.Tile("6"));
+            Assert.Equal(string.Empty, scene.Tile("2"));
 
             scene.Run("click USE TIP");
-            Assert.Equal(string.Empty, Tile(scene, "2"));
+            Assert.Equal(string.Empty, scene.Tile("2"));
             Assert.Equal(0, PlayerPrefs.GetInt("Use Tip Count", 3));
         }
     }

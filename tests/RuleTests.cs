@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -10,10 +9,6 @@ using Xunit;
 /// </summary>
 public class RuleTests
 {
-    private static string Tile(TestScene scene, string name)
-    {
-        return Regex.Match(scene.Show(), @"(?m)^  " + name + @"( line.*?)?( played.*)?$").Groups[1].Value.Trim();
-    }
 
     private static TestScene Easy1()
     {
@@ -28,12 +23,12 @@ public class RuleTests
         using (TestScene scene = Easy1())
         {
             scene.Run("touch 4", "touch 3", "release");
-            Assert.Equal(string.Empty, Tile(scene, "3"));
-            Assert.Equal(string.Empty, Tile(scene, "4"));
+            Assert.Equal(string.Empty, scene.Tile("3"));
+            Assert.Equal(string.Empty, scene.Tile("4"));
 
             scene.Run("touch 0", "touch 4", "touch 3");
-            Assert.Equal(string.Empty, Tile(scene, "4"));
-            Assert.Equal("line 0 #F64851FF count 1", Tile(scene, "3"));
+            Assert.Equal(string.Empty, scene.Tile("4"));
+            Assert.Equal("line 0 #F64851FF count 1", scene.Tile("3"));
         }
     }
 
@@ -43,12 +38,12 @@ public class RuleTests
         using (TestScene scene = Easy1())
         {
             scene.Run("touch 0", "touch 1", "release");
-            Assert.Equal("line 0 #F64851FF count 2", Tile(scene, "0"));
-            Assert.Equal("line 1 #2F9BFFFF count 3", Tile(scene, "1"));
+            Assert.Equal("line 0 #F64851FF count 2", scene.Tile("0"));
+            Assert.Equal("line 1 #2F9BFFFF count 3", scene.Tile("1"));
 
             scene.Run("touch 7", "touch 8", "touch 5", "release");
-            Assert.Equal("line 2 #FFC400FF count 0", Tile(scene, "8"));
-            Assert.Equal(string.Empty, Tile(scene, "5"));
+            Assert.Equal("line 2 #FFC400FF count 0", scene.Tile("8"));
+            Assert.Equal(string.Empty, scene.Tile("5"));
         }
     }
 
@@ -58,12 +53,12 @@ public class RuleTests
         using (TestScene scene = Easy1())
         {
             scene.Run("touch 0", "touch 3", "touch 6", "release", "touch 3", "release");
-            Assert.Equal("line 0 #F64851FF count 1", Tile(scene, "3"));
-            Assert.Equal(string.Empty, Tile(scene, "6"));
+            Assert.Equal("line 0 #F64851FF count 1", scene.Tile("3"));
+            Assert.Equal(string.Empty, scene.Tile("6"));
 
             scene.Run("touch 0", "release");
-            Assert.Equal("line 0 #F64851FF count 2", Tile(scene, "0"));
-            Assert.Equal(string.Empty, Tile(scene, "3"));
+            Assert.Equal("line 0 #F64851FF count 2", scene.Tile("0"));
+            Assert.Equal(string.Empty, scene.Tile("3"));
             Assert.Contains("played back RotationTileUp", scene.Show());
         }
     }
@@ -74,15 +69,15 @@ public class RuleTests
         using (TestScene scene = Easy1())
         {
             scene.Run("touch 1", "touch 4", "touch 3", "touch 6", "release", "click USE TIP");
-            Assert.Equal("line 0 #F64851FF arrow Down", Tile(scene, "3"));
-            Assert.Equal("line 0 #F64851FF count 0", Tile(scene, "6"));
-            Assert.Equal("line 1 #2F9BFFFF count 2", Tile(scene, "4"));
+            Assert.Equal("line 0 #F64851FF arrow Down", scene.Tile("3"));
+            Assert.Equal("line 0 #F64851FF count 0", scene.Tile("6"));
+            Assert.Equal("line 1 #2F9BFFFF count 2", scene.Tile("4"));
             Assert.DoesNotContain("StageClearPanel", scene.Show());
 
             // Line 0 now matches: the next tip draws line 1.
             scene.Run("click USE TIP");
-            Assert.Equal("line 1 #2F9BFFFF arrow Left", Tile(scene, "5"));
-            Assert.Equal(string.Empty, Tile(scene, "8"));
+            Assert.Equal("line 1 #2F9BFFFF arrow Left", scene.Tile("5"));
+            Assert.Equal(string.Empty, scene.Tile("8"));
         }
     }
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -43,9 +45,30 @@ public sealed class TestScene : IDisposable
         return printed;
     }
 
+    /// <summary>Touches each line's tiles in order ("0 3 6|7 8"), lifting the finger after each line.</summary>
+    public static string[] Draw(string lines)
+    {
+        List<string> commands = new List<string>();
+        foreach (string line in lines.Split('|'))
+        {
+            foreach (string tile in line.Split(' '))
+            {
+                commands.Add("touch " + tile);
+            }
+            commands.Add("release");
+        }
+        return commands.ToArray();
+    }
+
     public string Show()
     {
         return Host.Show();
+    }
+
+    /// <summary>What show prints after a tile's name but its last clip ("line 1 #2F9BFFFF count 0"), or "" when empty.</summary>
+    public string Tile(string name)
+    {
+        return Regex.Match(Show(), @"(?m)^  " + name + @"( line.*?)?( played.*)?$").Groups[1].Value.Trim();
     }
 
     public void Dispose()
