@@ -17,6 +17,7 @@ public static class Host
     {
         Engine.quit = false;
         Engine.RegisterScene("Game", () => GameScene.Build(boostBannerUrl));
+        Engine.RegisterScene("Develop", DevelopSceneBuilder.Build);
         Engine.LoadScene(scene);
     }
 

@@ -180,22 +180,108 @@ public class DataManager
 
     public void SaveLevelData()
     {
+        m_LevelNames.Sort((MapData a, MapData b) =>
+        {
+            return (a.number < b.number) ? -1 : 1;
+        });
+
+        StringBuilder builder = new StringBuilder();
+        for (int i = 0; m_LevelNames.Count > i; i++)
+        {
+            builder.Append(m_LevelNames[i].number).Append(' ').Append(m_LevelNames[i].name).Append('\n');
+        }
+        System.IO.Directory.CreateDirectory(GetDataPath(string.Empty));
+        System.IO.File.WriteAllText(GetDataPath("level.txt"), builder.ToString());
     }
 
     public void AddLevel(string level)
     {
+        level = (null != level) ? level.Trim() : string.Empty;
+        if (string.IsNullOrEmpty(level) || null != m_LevelNames.Find((MapData d) => { return d.name.Equals(level); }))
+        {
+            return;
+        }
+
+        int number = 0;
+        for (int i = 0; m_LevelNames.Count > i; i++)
+        {
+            number = Mathf.Max(number, m_LevelNames[i].number);
+        }
+        m_LevelNames.Add(new MapData() { number = number + 1, name = level });
+
+        System.IO.Directory.CreateDirectory(GetDataPath("Map/" + level));
+        System.IO.Directory.CreateDirectory(GetDataPath("Line/" + level));
+        SaveLevelData();
     }
 
     public void RemoveLevel(string level)
     {
+        // Only a listed name is removed, so an empty name can never delete the whole Map folder.
+        if (string.IsNullOrEmpty(level) || 0 == m_LevelNames.RemoveAll((MapData d) => { return d.name.Equals(level); }))
+        {
+            return;
+        }
+
+        string[] folders = { GetDataPath("Map/" + level), GetDataPath("Line/" + level) };
+        for (int i = 0; folders.Length > i; i++)
+        {
+            if (System.IO.Directory.Exists(folders[i]))
+            {
+                System.IO.Directory.Delete(folders[i], true);
+            }
+        }
+        SaveLevelData();
     }
 
     public void AddStage(string level)
     {
+        if (!string.IsNullOrEmpty(level))
+        {
+            SetGrid(level, GetStageCount(level), 5, 5, 0f);
+        }
     }
 
     public void RemoveStage(string level, List<DevelopSelectStageBtn> list)
     {
+        if (string.IsNullOrEmpty(level) || null == list)
+        {
+            return;
+        }
+
+        List<int> removes = new List<int>();
+        for (int i = 0; list.Count > i; i++)
+        {
+            if (list[i] && list[i].isCheckOn)
+            {
+                removes.Add(list[i].number);
+            }
+        }
+
+        // The stages left move down to fill the gaps: stage_n becomes stage_next, next <= n.
+        string[] folders = { "Map", "Line" };
+        int count = GetStageCount(level);
+        int next = 1;
+        for (int n = 1; count >= n; n++)
+        {
+            bool isRemove = removes.Contains(n);
+            for (int i = 0; folders.Length > i; i++)
+            {
+                string path = GetDataPath(string.Format("{0}/{1}/stage_{2}.txt", folders[i], level, n));
+                if (isRemove)
+                {
+                    System.IO.File.Delete(path);
+                }
+                else if (next != n && System.IO.File.Exists(path))
+                {
+                    System.IO.File.Move(path, GetDataPath(string.Format("{0}/{1}/stage_{2}.txt", folders[i], level, next)));
+                }
+            }
+
+            if (!isRemove)
+            {
+                next++;
+            }
+        }
     }
 
     /// <summary>
@@ -353,18 +439,99 @@ public class DataManager
 
     public void ChangeLineData(List<List<TileBase>> list)
     {
+        m_CurrStageLines.Clear();
+        m_Map.Clear();
+        for (int y = 0; m_HeightCount > y; y++)
+        {
+            string[] row = new string[m_WidthCount];
+            for (int x = 0; m_WidthCount > x; x++)
+            {
+                row[x] = "0";
+            }
+            m_Map.Add(row);
+        }
+
+        if (null == list || 0 >= m_WidthCount)
+        {
+            return;
+        }
+
+        for (int i = 0; list.Count > i; i++)
+        {
+            if (null == list[i] || 0 == list[i].Count)
+            {
+                continue;
+            }
+
+            List<string> line = new List<string>();
+            for (int j = 0; list[i].Count > j; j++)
+            {
+                string name = list[i][j].name;
+                line.Add(name);
+
+                int index = -1;
+                if (int.TryParse(name, out index) && 0 <= index && m_Map.Count > index / m_WidthCount)
+                {
+                    m_Map[index / m_WidthCount][index % m_WidthCount] = "1";
+                }
+            }
+            m_CurrStageLines.Add(line);
+        }
     }
 
     private void SaveStage(string linePath, string mapPath, float timer)
     {
+        StringBuilder lines = new StringBuilder();
+        for (int i = 0; m_CurrStageLines.Count > i; i++)
+        {
+            lines.Append(string.Join(" ", m_CurrStageLines[i])).Append('\n');
+        }
+
+        StringBuilder map = new StringBuilder();
+        for (int i = 0; m_Map.Count > i; i++)
+        {
+            map.Append(string.Join(" ", m_Map[i])).Append('\n');
+        }
+        // The timer comes last: the width is read from the first line.
+        if (0f < timer)
+        {
+            map.Append("Timer ").Append(timer).Append('\n');
+        }
+
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(linePath));
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(mapPath));
+        System.IO.File.WriteAllText(linePath, lines.ToString());
+        System.IO.File.WriteAllText(mapPath, map.ToString());
     }
 
     public void SaveStage(string level, int index, float timer)
     {
+        if (!string.IsNullOrEmpty(level) && 0 <= index)
+        {
+            m_fTimer = Mathf.Max(timer, 0f);
+            SaveStage(GetDataPath(string.Format("Line/{0}/stage_{1}.txt", level, index + 1)), GetDataPath(string.Format("Map/{0}/stage_{1}.txt", level, index + 1)), timer);
+        }
     }
 
     public void SetGrid(string level, int index, int w, int h, float timer)
     {
+        if (string.IsNullOrEmpty(level) || 0 > index || 0 >= w || 0 >= h)
+        {
+            return;
+        }
+
+        m_WidthCount = w;
+        m_HeightCount = h;
+        ChangeLineData(null);
+        SaveStage(level, index, timer);
+    }
+
+    /// <summary>
+    /// A path under Application.dataPath/Resources/Data, where Resources reads the data.
+    /// </summary>
+    private string GetDataPath(string path)
+    {
+        return string.Format("{0}/Resources/Data/{1}", Application.dataPath, path);
     }
 
     /// <summary>
