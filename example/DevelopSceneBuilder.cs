@@ -61,9 +61,8 @@ public static class DevelopSceneBuilder
 
     private static GameObject LevelBtnPrefab()
     {
-        RectTransform level = Ui("SelectGradeBtn", null, 900f, 200f);
-        Button button = level.gameObject.AddComponent<Button>();
-        button.targetGraphic = level.gameObject.AddComponent<Image>();
+        Button button = Btn("SelectGradeBtn", null, null);
+        RectTransform level = Size(button, 900f, 200f);
         DevelopSelectLevelBtn btn = level.gameObject.AddComponent<DevelopSelectLevelBtn>();
         Set(btn, "m_SelectBtn", button);
         Set(btn, "m_Title", Label("Title", level, string.Empty));
@@ -74,9 +73,8 @@ public static class DevelopSceneBuilder
 
     private static GameObject StageBtnPrefab()
     {
-        RectTransform stage = Ui("SelectStageBtn", null, 180f, 180f);
-        Button button = stage.gameObject.AddComponent<Button>();
-        button.targetGraphic = stage.gameObject.AddComponent<Image>();
+        Button button = Btn("SelectStageBtn", null, null);
+        RectTransform stage = Size(button, 180f, 180f);
         DevelopSelectStageBtn btn = stage.gameObject.AddComponent<DevelopSelectStageBtn>();
         Set(btn, "m_SelectBtn", button);
         Set(btn, "m_Title", Label("Title", stage, string.Empty));

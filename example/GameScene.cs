@@ -138,9 +138,8 @@ public static class GameScene
 
     private static void RegisterPrefabs()
     {
-        RectTransform level = Ui("SelectLevelBtn", null, 900f, 200f);
-        Button levelButton = level.gameObject.AddComponent<Button>();
-        levelButton.targetGraphic = level.gameObject.AddComponent<Image>();
+        Button levelButton = Btn("SelectLevelBtn", null, null);
+        RectTransform level = Size(levelButton, 900f, 200f);
         SelectLevelBtn levelBtn = level.gameObject.AddComponent<SelectLevelBtn>();
         Set(levelBtn, "m_SelectBtn", levelButton);
         Set(levelBtn, "m_LockPanel", Ui("LockPanel", level).gameObject.AddComponent<Image>());
@@ -150,9 +149,8 @@ public static class GameScene
         Set(levelBtn, "m_ColorCode", new string[] { "#3CC864FF", "#2F9BFFFF", "#FFC400FF", "#A05AFFFF", "#FF8A3CFF" });
         Engine.RegisterPrefab("Game/Prefabs/SelectLevelBtn", level.gameObject);
 
-        RectTransform stage = Ui("SelectStageBtn", null, 180f, 180f);
-        Button stageButton = stage.gameObject.AddComponent<Button>();
-        stageButton.targetGraphic = stage.gameObject.AddComponent<Image>();
+        Button stageButton = Btn("SelectStageBtn", null, null);
+        RectTransform stage = Size(stageButton, 180f, 180f);
         SelectStageBtn stageBtn = stage.gameObject.AddComponent<SelectStageBtn>();
         Set(stageBtn, "m_SelectBtn", stageButton);
         Set(stageBtn, "m_Title", Label("Title", stage, string.Empty));
