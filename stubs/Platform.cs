@@ -189,11 +189,6 @@ namespace UnityEngine
             get { return ((IAsyncResult)m_Task).AsyncWaitHandle.WaitOne(33); }
         }
 
-        public string error
-        {
-            get { return m_Task.IsFaulted ? m_Task.Exception.InnerException.Message : null; }
-        }
-
         public byte[] bytes
         {
             get { return m_Task.IsCompletedSuccessfully ? m_Task.Result : new byte[0]; }

@@ -206,15 +206,12 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
-        public static float time;
     }
 
     public enum KeyCode
     {
         None = 0,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public struct Touch
@@ -277,11 +274,9 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public bool mute;
-
         public void Play()
         {
-            if (!mute && 0f < AudioListener.volume)
+            if (0f < AudioListener.volume)
             {
                 Engine.Print("Sound: " + name);
             }
