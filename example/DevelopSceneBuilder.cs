@@ -14,8 +14,8 @@ public static class DevelopSceneBuilder
         DevelopScene scene = Obj("DevelopScene", null).AddComponent<DevelopScene>();
         Set(manager, "m_Scene", scene);
 
-        scene.selectGradeBtn = LevelBtnPrefab();
-        scene.selectStageBtn = StageBtnPrefab();
+        scene.selectGradeBtn = ListBtnPrefab<DevelopSelectLevelBtn>("SelectGradeBtn", 900f, 200f);
+        scene.selectStageBtn = ListBtnPrefab<DevelopSelectStageBtn>("SelectStageBtn", 180f, 180f);
         scene.tileObj = TilePrefab();
         scene.lineObj = LinePrefab();
 
@@ -59,28 +59,17 @@ public static class DevelopSceneBuilder
         return Ui(name, parent, 300f, 100f).gameObject.AddComponent<InputField>();
     }
 
-    private static GameObject LevelBtnPrefab()
+    /// <summary>A list button: a Button with a Title text and a CheckBox toggle, driven by T.</summary>
+    private static GameObject ListBtnPrefab<T>(string name, float width, float height) where T : Component
     {
-        Button button = Btn("SelectGradeBtn", null, null);
-        RectTransform level = Size(button, 900f, 200f);
-        DevelopSelectLevelBtn btn = level.gameObject.AddComponent<DevelopSelectLevelBtn>();
+        Button button = Btn(name, null, null);
+        RectTransform rt = Size(button, width, height);
+        T btn = rt.gameObject.AddComponent<T>();
         Set(btn, "m_SelectBtn", button);
-        Set(btn, "m_Title", Label("Title", level, string.Empty));
-        Set(btn, "m_CheckBox", Check("CheckBox", level, null));
-        Engine.RegisterPrefab("Develop/Prefabs/SelectGradeBtn", level.gameObject);
-        return level.gameObject;
-    }
-
-    private static GameObject StageBtnPrefab()
-    {
-        Button button = Btn("SelectStageBtn", null, null);
-        RectTransform stage = Size(button, 180f, 180f);
-        DevelopSelectStageBtn btn = stage.gameObject.AddComponent<DevelopSelectStageBtn>();
-        Set(btn, "m_SelectBtn", button);
-        Set(btn, "m_Title", Label("Title", stage, string.Empty));
-        Set(btn, "m_CheckBox", Check("CheckBox", stage, null));
-        Engine.RegisterPrefab("Develop/Prefabs/SelectStageBtn", stage.gameObject);
-        return stage.gameObject;
+        Set(btn, "m_Title", Label("Title", rt, string.Empty));
+        Set(btn, "m_CheckBox", Check("CheckBox", rt, null));
+        Engine.RegisterPrefab("Develop/Prefabs/" + name, rt.gameObject);
+        return rt.gameObject;
     }
 
     private static GameObject TilePrefab()
