@@ -900,6 +900,8 @@ public class UIController : MonoBehaviour
                             BackButtonEvent();
                         }
 
+                        m_nCurrSelectStage = stage;
+
                         if (SelectStageEvent != null)
                         {
                             SelectStageEvent(level, stage);

@@ -165,6 +165,10 @@ public class GameTests
             Assert.DoesNotContain("TIME OVER", scene.Show());
             Assert.Contains("StageTimer \"00:30\"", scene.Show());
             Assert.Equal("line 0 #F64851FF count 4", scene.Tile("0"));
+
+            scene.Run(TestScene.Draw("0 1 2 5 8|3 4 7 6"));
+            scene.Run("wait 2", "click NEXT STAGE", "wait 61", "click RETRY");
+            Assert.Contains("StageTitle \"TIME ATTACK-2\"\n    StageTimer \"01:00\"", scene.Show());
         }
     }
 
