@@ -235,16 +235,13 @@ public class DevelopManager : MonoBehaviour
     // A tile per cell, laid out as MapManager lays out the game's board.
     private void MakeGrid(int width, int height)
     {
-        Camera cam = Camera.main;
-        if (!cam || !m_Scene.tileObj || !m_Scene.mapField || 0 >= width || 0 >= height)
+        if (!Camera.main || !m_Scene.tileObj || !m_Scene.mapField || 0 >= width || 0 >= height)
         {
             return;
         }
 
-        float pixelSize = Mathf.Min((Screen.width - MAP_MARGIN_X) / width, (Screen.height - MAP_MARGIN_Y) / height);
-        m_fObjSize = cam.ScreenToWorldPoint(Vector3.right * pixelSize).x - cam.ScreenToWorldPoint(Vector3.zero).x;
-        Vector2 center = cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f));
-        Vector2 topLeft = center + new Vector2(-(width - 1) * 0.5f, (height - 1) * 0.5f) * m_fObjSize;
+        Vector2 topLeft;
+        m_fObjSize = MapManager.GetCellSize(width, height, MAP_MARGIN_X, MAP_MARGIN_Y, out topLeft);
 
         for (int i = 0; width * height > i; i++)
         {

@@ -69,12 +69,8 @@ public class MapManager : MonoBehaviour
             return;
         }
 
-        Camera cam = Camera.main;
-        float pixelSize = Mathf.Min((Screen.width - marginX) / width, (Screen.height - marginY) / height);
-        m_fObjSize = cam.ScreenToWorldPoint(Vector3.right * pixelSize).x - cam.ScreenToWorldPoint(Vector3.zero).x;
-
-        Vector2 center = cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f));
-        Vector2 topLeft = center + new Vector2(-(width - 1) * 0.5f, (height - 1) * 0.5f) * m_fObjSize;
+        Vector2 topLeft;
+        m_fObjSize = GetCellSize(width, height, marginX, marginY, out topLeft);
 
         for (int i = 0; map.Count > i; i++)
         {
@@ -131,6 +127,21 @@ public class MapManager : MonoBehaviour
         }
 
         m_bIsReady = true;
+    }
+
+    /// <summary>
+    /// A cell's size in world units for a width x height grid fitted inside the screen less the two
+    /// margins and centred on it, and the position of its top-left cell.
+    /// </summary>
+    public static float GetCellSize(int width, int height, float marginX, float marginY, out Vector2 topLeft)
+    {
+        Camera cam = Camera.main;
+        float pixelSize = Mathf.Min((Screen.width - marginX) / width, (Screen.height - marginY) / height);
+        float size = cam.ScreenToWorldPoint(Vector3.right * pixelSize).x - cam.ScreenToWorldPoint(Vector3.zero).x;
+
+        Vector2 center = cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f));
+        topLeft = center + new Vector2(-(width - 1) * 0.5f, (height - 1) * 0.5f) * size;
+        return size;
     }
 
     private void SetLink(Tile tile, LinkDir dir, int index)
