@@ -221,7 +221,7 @@ public class AdsManager : MonoBehaviour
     IEnumerator ShowUnityAdWhenReady(bool isv4vc)
     {
         float rateTime = 0f;
-        while (!Advertisement.IsReady())
+        while (!(isv4vc ? Advertisement.IsReady(unity_PlacementId) : Advertisement.IsReady()))
         {
             yield return null;
             rateTime += Time.deltaTime;

@@ -47,7 +47,7 @@ public class DataManager
             // Sorts on every read and returns a new list each time, so a loop that reads this
             // property per iteration sorts and copies the list on each pass.
             m_LevelNames.Sort((MapData a, MapData b)=> {
-                return (a.number < b.number) ? -1 : 1;
+                return a.number.CompareTo(b.number);
             });
 
             List<string> list = new List<string>();
@@ -167,7 +167,7 @@ public class DataManager
 
                     m_LevelNames.Sort((MapData a, MapData b) =>
                     {
-                        return (a.number < b.number) ? -1 : 1;
+                        return a.number.CompareTo(b.number);
                     });
                 }
             }
@@ -182,7 +182,7 @@ public class DataManager
     {
         m_LevelNames.Sort((MapData a, MapData b) =>
         {
-            return (a.number < b.number) ? -1 : 1;
+            return a.number.CompareTo(b.number);
         });
 
         StringBuilder builder = new StringBuilder();

@@ -119,7 +119,7 @@ public class Tile : TileBase {
 				ColorUtility.TryParseHtmlString(m_ColorCode[idx].Trim(), out color);
 			} else {
 				Color start = Color.white;
-				start.GetHue(lineCount - lineInedx, lineCount);
+				color = start.GetHue(lineCount - lineInedx, lineCount);
 			}
 			m_Fill.color = color;
 		}

@@ -56,6 +56,12 @@ namespace UnityEngine.Advertisements
             return s_Initialized;
         }
 
+        /// <summary>Every placement is ready once Initialize is done.</summary>
+        public static bool IsReady(string placementId)
+        {
+            return s_Initialized;
+        }
+
         public static void Show()
         {
             Engine.Print("Unity ad shown");

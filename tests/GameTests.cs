@@ -80,6 +80,12 @@ public class GameTests
             Assert.Equal("line 1 #2F9BFFFF count 3", scene.Tile("1"));
             Assert.Equal(string.Empty, scene.Tile("2"));
             Assert.Equal(string.Empty, scene.Tile("3"));
+
+            // Lines beyond the tile's palette take a hue of their own.
+            File.WriteAllText(Path.Combine(scene.Data, "Map", "EASY", "stage_1.txt"), "1 1 1 1 1 1 1 1 1\n1 1 1 1 1 1 1 1 1\n");
+            File.WriteAllText(Path.Combine(scene.Data, "Line", "EASY", "stage_1.txt"), "0 9\n1 10\n2 11\n3 12\n4 13\n5 14\n6 15\n7 16\n8 17\n");
+            scene.Run("click BACK", "click 1");
+            Assert.Equal("line 8 #FFAA00FF count 1", scene.Tile("8"));
         }
     }
 
