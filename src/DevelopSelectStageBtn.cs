@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class DevelopSelectStageBtn : BsaeStageBtn
+public class DevelopSelectStageBtn : BaseStageBtn
 {
     [SerializeField]
     private UnityEngine.UI.Toggle m_CheckBox;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Stage button: tinted with the clear colour once the saved clear count reaches this stage number.
 /// </summary>
-public class SelectStageBtn : BsaeStageBtn {
+public class SelectStageBtn : BaseStageBtn {
 
 	[SerializeField]
 	private	string			m_ClearColorCode = null;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class BsaeStageBtn : MonoBehaviour
+public class BaseStageBtn : MonoBehaviour
 {
     [SerializeField]
     protected UnityEngine.UI.Text       m_Title;
