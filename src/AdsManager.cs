@@ -35,7 +35,7 @@ public class AdsManager : MonoBehaviour
     [SerializeField] private string unity_AndroidGameID = string.Empty;
     [SerializeField] private string unity_IOSGameID = string.Empty;
     [SerializeField] private string unity_PlacementId = string.Empty;
-    private string gmaeID = string.Empty;
+    private string gameID = string.Empty;
 
     [SerializeField] private bool adsTestMode = true;
 
@@ -83,12 +83,12 @@ public class AdsManager : MonoBehaviour
 
 #if UNITY_ANDROID
         vungleAppId = vungle_AndroidAppID;
-        gmaeID = unity_AndroidGameID;
+        gameID = unity_AndroidGameID;
         admobAppId = admob_AndroidAppID;
         placementId = AndroidPlacementId;
 #elif UNITY_IOS
         vungleAppId = vungle_IOSAppID;
-        gmaeID = unity_IOSGameID;
+        gameID = unity_IOSGameID;
         admobAppId = admob_IOSAppID;
         placementId = IOSPlacementId;
 #endif
@@ -108,9 +108,9 @@ public class AdsManager : MonoBehaviour
         // Unity Ads
         if (!m_bUnityAdInited)
         {
-            if (!string.IsNullOrEmpty(gmaeID) && Advertisement.isSupported)
+            if (!string.IsNullOrEmpty(gameID) && Advertisement.isSupported)
             {
-                Advertisement.Initialize(gmaeID, adsTestMode);
+                Advertisement.Initialize(gameID, adsTestMode);
                 m_bUnityAdInited = true;
             }
         }
@@ -191,8 +191,8 @@ public class AdsManager : MonoBehaviour
     {
         if (m_bVungleAdInited && !isv4vc)
         {
-            int lenght = placementId.Length;
-            for (int i = 0;lenght > i ;i++)
+            int length = placementId.Length;
+            for (int i = 0;length > i ;i++)
             {
                 if (Vungle.isAdvertAvailable(placementId[i]))
                 {

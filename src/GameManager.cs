@@ -182,10 +182,10 @@ public class GameManager : MonoBehaviour {
             {
                 m_DataMgr.ReLoadLevelData();
 
-                int leveCount = m_DataMgr.levelNames.Count;
+                int levelCount = m_DataMgr.levelNames.Count;
                 List<int> counts = new List<int>();
                 m_StageCounts.Clear();
-                for (int i = 0; leveCount > i; i++)
+                for (int i = 0; levelCount > i; i++)
                 {
                     string key = m_DataMgr.levelNames[i];
                     int stageCount = m_DataMgr.GetStageCount(key);

@@ -109,17 +109,17 @@ public class Tile : TileBase {
 		}
 	}
 
-	public	void SetFillColor(int lineInedx, int lineCount) {
+	public	void SetFillColor(int lineIndex, int lineCount) {
 		if( m_Fill ) {
 			Color color = Color.black;
-			if( m_ColorCode != null && m_ColorCode.Length > lineInedx ) {
-				int idx = lineInedx;
-				if( 0 < randomColor.Count && randomColor.ContainsKey(lineInedx) )
-					idx = randomColor[lineInedx];
+			if( m_ColorCode != null && m_ColorCode.Length > lineIndex ) {
+				int idx = lineIndex;
+				if( 0 < randomColor.Count && randomColor.ContainsKey(lineIndex) )
+					idx = randomColor[lineIndex];
 				ColorUtility.TryParseHtmlString(m_ColorCode[idx].Trim(), out color);
 			} else {
 				Color start = Color.white;
-				color = start.GetHue(lineCount - lineInedx, lineCount);
+				color = start.GetHue(lineCount - lineIndex, lineCount);
 			}
 			m_Fill.color = color;
 		}
@@ -128,17 +128,17 @@ public class Tile : TileBase {
 	/// <summary>
 	/// Passing false clears every random colour assignment for all tiles, not just this line.
 	/// </summary>
-	public	void SetFillColor(int lineInedx, int lineCount, bool isRandom) {
+	public	void SetFillColor(int lineIndex, int lineCount, bool isRandom) {
 		if(isRandom) {
 			int rndIdx = UnityEngine.Random.Range(0, m_ColorCode.Length);
-			if(randomColor.ContainsKey(lineInedx))
-				randomColor[lineInedx] = rndIdx;
+			if(randomColor.ContainsKey(lineIndex))
+				randomColor[lineIndex] = rndIdx;
 			else
-				randomColor.Add(lineInedx, rndIdx);
+				randomColor.Add(lineIndex, rndIdx);
 		} else {
 			randomColor.Clear();
 		}
-		SetFillColor(lineInedx, lineCount);
+		SetFillColor(lineIndex, lineCount);
 	}
 
 	private	string GetAnimationClipName(string name) {
@@ -167,12 +167,12 @@ public class Tile : TileBase {
 		return anim;
 	}
 	
-	public	void Fill(int lineInedx, string name) {
+	public	void Fill(int lineIndex, string name) {
 		// Fill only from the front and Empty only from the back, so repeated calls cannot replay
 		// the flip.
 		if( m_Ani && m_bIsFront ) {
 			string anim = GetAnimationClipName(name);
-			m_nLineIndex = lineInedx;
+			m_nLineIndex = lineIndex;
 			m_Ani[anim].speed = 1.0f;
 			m_Ani[anim].time = 0f;
 			m_Ani.Play(anim);

@@ -54,7 +54,7 @@ public class TileBase : MonoBehaviour
     }
 
 
-    public void LogToLinkObjrcts()
+    public void LogToLinkObjects()
     {
         Debug.LogFormat("{8} [{0}{1}] [{2}{3}] [{4}{5}] [{6}{7}]", "Up:", m_Up, "Down:", m_Down, "Left:", m_Left, "Right:", m_Right, name);
     }
