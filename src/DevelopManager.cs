@@ -131,7 +131,7 @@ public class DevelopManager : MonoBehaviour
         {
             DevelopSelectLevelBtn btn = Instantiate(m_Scene.selectGradeBtn, m_Scene.gradeList.content).GetComponent<DevelopSelectLevelBtn>();
             btn.Init(levels[i], m_DataMgr.GetStageCount(levels[i]));
-            btn.SetTile();
+            btn.SetTitle();
             btn.SetPosition(Vector2.down * i * sizeY);
             btn.SelectStringValueEvent = ViewStageList;
             m_LevelBtns.Add(btn);
@@ -172,7 +172,7 @@ public class DevelopManager : MonoBehaviour
         {
             DevelopSelectStageBtn btn = Instantiate(m_Scene.selectStageBtn, m_Scene.stageList.content).GetComponent<DevelopSelectStageBtn>();
             btn.Init(i + 1);
-            btn.SetTile();
+            btn.SetTitle();
             btn.SelectEvent = ViewStage;
             btn.OnTouchEvent();
             btn.SetPosition(new Vector2((i % STAGE_LIST_WIDTH_COUNT) * size.x, -(i / STAGE_LIST_WIDTH_COUNT) * size.y));

@@ -32,7 +32,7 @@ public class DevelopSelectLevelBtn : BaseLevelBtn
         }
     }
 
-    public void SetTile()
+    public void SetTitle()
     {
         if(m_Title)
         {

@@ -20,7 +20,7 @@ public class DevelopSelectStageBtn : BaseStageBtn
         }
     }
 
-    public void SetTile()
+    public void SetTitle()
     {
         if (m_Title)
         {

@@ -28,7 +28,7 @@ public class SelectStageBtn : BaseStageBtn {
 		StageClearCheck();
 	}
 
-	public	void SetTile(string level) {
+	public	void SetTitle(string level) {
 		m_Level = level;
 		if( m_Title )
 			m_Title.text = string.Format("{0}", number);
@@ -51,7 +51,7 @@ public class SelectStageBtn : BaseStageBtn {
 		if( m_SelectBtn ) {
 			m_SelectBtn.onClick.RemoveAllListeners();
 			m_SelectBtn.onClick.AddListener(() => {
-				// Clicks before SetTile gave a level are ignored.
+				// Clicks before SetTitle gave a level are ignored.
 				if(TouchEvent != null && !string.IsNullOrEmpty(m_Level))
 					TouchEvent(m_Level, number);
 			});

@@ -1170,7 +1170,7 @@ public class UIController : MonoBehaviour
                             selectStageBtn.gameObject.SetActive(true);
 
                             selectStageBtn.Init(stageNo);
-                            selectStageBtn.SetTile(level);
+                            selectStageBtn.SetTitle(level);
 
                             // Y offset stacks three terms: the row height, one addSizeY gap after
                             // every second row, and the banner height once the banner slot has
