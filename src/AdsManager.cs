@@ -220,18 +220,18 @@ public class AdsManager : MonoBehaviour
     // Unity Ads
     IEnumerator ShowUnityAdWhenReady(bool isv4vc)
     {
-        float rateTime = 0f;
+        float waitTime = 0f;
         while (!(isv4vc ? Advertisement.IsReady(unity_PlacementId) : Advertisement.IsReady()))
         {
             yield return null;
-            rateTime += Time.deltaTime;
-            if (3f <= rateTime)
+            waitTime += Time.deltaTime;
+            if (3f <= waitTime)
             {
                 break;
             }
         }
 
-        if (3f > rateTime)
+        if (3f > waitTime)
         {
             if (isv4vc)
             {

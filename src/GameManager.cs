@@ -288,8 +288,8 @@ public class GameManager : MonoBehaviour {
                 }
             };
 
-            string key2 = string.Format("{0}_LastSelectStage", level);
-            PlayerPrefs.SetInt(key2, stage);
+            string lastSelectStageKey = string.Format("{0}_LastSelectStage", level);
+            PlayerPrefs.SetInt(lastSelectStageKey, stage);
         }
     }
 

@@ -154,7 +154,7 @@ public class UIController : MonoBehaviour
     /// <summary>
     /// 1.5f 동안 별이 터지는 애니매이션 그림.
     /// </summary>
-    private GameObject             spine                         = null;
+    private GameObject             m_SpineInstance               = null;
 
     private Coroutine              m_StageClearCoroutine         = null;
 
@@ -726,7 +726,7 @@ public class UIController : MonoBehaviour
             {
                 // One instance is created now, so StageClearEvent always has an existing instance
                 // to replace.
-                spine = Instantiate(m_Spine, m_StageClearAnimationPanel);
+                m_SpineInstance = Instantiate(m_Spine, m_StageClearAnimationPanel);
             }
 
             m_fGetTipActiveElapseTime     = getTipActiveElapseTime;
@@ -1133,7 +1133,7 @@ public class UIController : MonoBehaviour
                 int banner = 0;
                 float boostBanner = 0f;
 
-                int isAddBannerTemp = 0;
+                int gapCount = 0;
                 //광고 배너 붙는 순간 last stage선택시 오류 해결 종료.
                 
                 //생성할 y축 줄 수(5로 나누어 몇줄나오는지.)
@@ -1176,7 +1176,7 @@ public class UIController : MonoBehaviour
                             // every second row, and the banner height once the banner slot has
                             // been placed above this row. Example with sizeY 100 and no banner:
                             // row 4 (index 4) sits at -(400 + 2*40) = -480.
-                            Vector2 pos = new Vector2(widthCount * sizeX, -((index * sizeY) + (isAddBannerTemp * addSizeY) + boostBanner));
+                            Vector2 pos = new Vector2(widthCount * sizeX, -((index * sizeY) + (gapCount * addSizeY) + boostBanner));
                             selectStageBtn.SetPosition(pos);
 
                             // 폰트 별도 초기화
@@ -1197,7 +1197,7 @@ public class UIController : MonoBehaviour
                             // TouchEvent it was given the last time it was open.
                             if (SelectStageEvent != null && isStageNoTouch)
                             {
-                                selectStageBtn.TouchEvent = (str, inter) =>
+                                selectStageBtn.TouchEvent = (selectLevel, selectStage) =>
                                 {
                                     if (m_BtnSound)
                                     {
@@ -1206,9 +1206,9 @@ public class UIController : MonoBehaviour
 
                                     // The stage is remembered so the time-over Retry button can
                                     // restart it.
-                                    m_nCurrSelectStage = inter;
+                                    m_nCurrSelectStage = selectStage;
 
-                                    SelectStageEvent(str, inter);
+                                    SelectStageEvent(selectLevel, selectStage);
                                 };
 
                                 selectStageBtn.OnTouchEvent();
@@ -1231,7 +1231,7 @@ public class UIController : MonoBehaviour
                     // so that stage's row is pushed down by the banner height as well.
                     if ((index + 1) % 2 == 0)
                     {
-                        isAddBannerTemp++;
+                        gapCount++;
 
                         // boostBanner is only set once, because it is still zero before the first
                         // qualifying gap. Every later row then carries the same banner offset.
@@ -1266,10 +1266,10 @@ public class UIController : MonoBehaviour
 
 
                 
-                isAddBannerTemp = Mathf.Max(isAddBannerTemp, 0);
+                gapCount = Mathf.Max(gapCount, 0);
 
                 //보여지는 부분 계산
-                m_StageScrollView.content.sizeDelta = Vector2.up * ((createLineCount * sizeY) + (isAddBannerTemp * addSizeY) + boostBanner);
+                m_StageScrollView.content.sizeDelta = Vector2.up * ((createLineCount * sizeY) + (gapCount * addSizeY) + boostBanner);
 
 
 
@@ -1442,16 +1442,16 @@ public class UIController : MonoBehaviour
     {
         if (m_Spine)
         {
-            if (spine)
+            if (m_SpineInstance)
             {
                 // The previous animation instance is destroyed and one frame is waited before
                 // recreating it, so the animation restarts from its beginning.
-                Destroy(spine);
+                Destroy(m_SpineInstance);
             }
 
             yield return null;
 
-            spine = Instantiate(m_Spine, m_StageClearAnimationPanel);
+            m_SpineInstance = Instantiate(m_Spine, m_StageClearAnimationPanel);
 
             if (m_StageClearSound)
             {
