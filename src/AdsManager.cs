@@ -183,7 +183,7 @@ public class AdsManager : MonoBehaviour
                 m_BannerView.Destroy();
             }
             m_BannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
-            m_BannerView.LoadAd(this.CreateAdRequest());
+            m_BannerView.LoadAd(CreateAdRequest());
         }
     }
 

@@ -88,14 +88,14 @@ public class GameManager : MonoBehaviour {
         {
             m_UIController.Initialized(1800f);
             m_UIController.SetTipRemainingCount(useTipCount);
-            m_UIController.SelectStageEvent = new System.Action<string, int>(MakeMap);
+            m_UIController.SelectStageEvent = MakeMap;
             if (m_MapMgr)
             {
                 m_MapMgr.ChangeFont(m_UIController.boldFont);
-                m_UIController.GetTipButtonEvent = new System.Action(GetTipEvent);
-                m_UIController.UseTipButtonEvent = new System.Action(UseTip);
-                m_UIController.ResetButtonEvent = new System.Action(m_MapMgr.ClearLines);
-                m_UIController.BackButtonEvent = new System.Action(BackButtonEvent);
+                m_UIController.GetTipButtonEvent = GetTipEvent;
+                m_UIController.UseTipButtonEvent = UseTip;
+                m_UIController.ResetButtonEvent = m_MapMgr.ClearLines;
+                m_UIController.BackButtonEvent = BackButtonEvent;
                 m_UIController.StageClearEventFunc = () =>
                 {
                     // An interstitial is shown on every fifth clear. The counter is kept only in

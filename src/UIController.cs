@@ -1137,7 +1137,7 @@ public class UIController : MonoBehaviour
                 //광고 배너 붙는 순간 last stage선택시 오류 해결 종료.
                 
                 //생성할 y축 줄 수(5로 나누어 몇줄나오는지.)
-                int createLineCount = Mathf.CeilToInt((float)stageCount / (float)STAGE_LIST_WIDTH_COUNT);
+                int createLineCount = Mathf.CeilToInt((float)stageCount / STAGE_LIST_WIDTH_COUNT);
 
                 for (int index = 0; createLineCount > index; index++)
                 {
@@ -1359,7 +1359,7 @@ public class UIController : MonoBehaviour
 
             // Returns false only when an active timer reaches 0. With no timer (inactive bar), it
             // always returns true, meaning time remains.
-            return (0 < value ? true : false);
+            return 0 < value;
         }
 
         // Untimed stages never report time over.
@@ -1395,12 +1395,12 @@ public class UIController : MonoBehaviour
             
                 if (m_GetTip)
                 {
-                    m_GetTip.interactable = (0 >= timeSpan.TotalSeconds ? true : false);
+                    m_GetTip.interactable = 0 >= timeSpan.TotalSeconds;
 
                     // 시간 표시
                     if (m_Timer)
                     {
-                        m_Timer.gameObject.SetActive((0 < timeSpan.TotalSeconds ? true : false));
+                        m_Timer.gameObject.SetActive(0 < timeSpan.TotalSeconds);
 
                         if (0 < timeSpan.TotalSeconds)
                         {
