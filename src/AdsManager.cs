@@ -127,9 +127,9 @@ public class AdsManager : MonoBehaviour
 
     private void initializeEventHandlers()
     {
-        Vungle.onAdFinishedEvent += (placementID, args) =>
+        Vungle.onAdFinishedEvent += (finishedPlacementId, args) =>
         {
-            if (1 < placementId.Length && placementID.Equals(placementId[1]) && null != AdFinishedEventFunc)
+            if (1 < placementId.Length && finishedPlacementId.Equals(placementId[1]) && null != AdFinishedEventFunc)
             {
                 AdFinishedEventFunc();
             }

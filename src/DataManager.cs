@@ -335,15 +335,15 @@ public class DataManager
                     // Rows stop at the first empty line, just like the level list.
                     while (!string.IsNullOrEmpty(buffer))
                     {
-                        string[] mArray = buffer.Trim().Split(' ');
-                        if (0 < mArray.Length)
+                        string[] cells = buffer.Trim().Split(' ');
+                        if (0 < cells.Length)
                         {
-                            if (mArray[0].Contains("Timer"))
+                            if (cells[0].Contains("Timer"))
                             {
-                                if (1 < mArray.Length)
+                                if (1 < cells.Length)
                                 {
                                     float timer = 0f;
-                                    if (float.TryParse(mArray[1], out timer))
+                                    if (float.TryParse(cells[1], out timer))
                                     {
                                         m_fTimer = timer;
                                     }
@@ -351,7 +351,7 @@ public class DataManager
                             }
                             else
                             {
-                                m_Map.Add(mArray);
+                                m_Map.Add(cells);
                                 m_HeightCount++;
                             }
                         }
@@ -538,7 +538,7 @@ public class DataManager
     /// Coroutine. The callback runs only when the response splits into exactly two parts, so a
     /// trailing newline gives three parts and no callback.
     /// </summary>
-    public IEnumerator LoadBoostBannerData(string url, System.Action<BoostBannerData> Event)
+    public IEnumerator LoadBoostBannerData(string url, System.Action<BoostBannerData> callback)
     {
         if (!string.IsNullOrEmpty(url))
         {
@@ -559,9 +559,9 @@ public class DataManager
                             m_BoostBanner.textureUrl = array[0];
                             m_BoostBanner.bannerUrl = array[1];
 
-                            if (null != Event)
+                            if (null != callback)
                             {
-                                Event(m_BoostBanner);
+                                callback(m_BoostBanner);
                             }
                         }
                     }
